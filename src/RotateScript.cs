@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class RotateScript : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+		// Spins about the world up axis by 0.2 times the fixed timestep each frame.
+		transform.RotateAround(Vector3.up, 0.2f*Time.fixedDeltaTime);
+	}
+}
