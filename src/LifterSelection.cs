@@ -146,6 +146,10 @@ public class LifterSelection : MonoBehaviour {
 		Destroy (lifterPanel.GetComponent<TweenRotation> ());
 	}
 	public void UnlockAllBtnPressed () {
+		if (PlayerPrefs.GetInt ("Sound") == 1) {
+			btnTap.Play ();
+		}
+		InAppStore.Purchase ("unlock_all_lifters", gameObject.name);
 	}
 	/// <summary>
 	/// Unlocks all three lifters at once whatever id is passed.

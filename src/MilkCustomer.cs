@@ -70,7 +70,7 @@ public class MilkCustomer : MonoBehaviour {
                 MilkDrop_Slider.SetActive(false);
                 // The level completes when delivered drops equal the required count.
                 if (MilkShop.GetComponent<MilkManager>().DropPointsLeft == MilkShop.GetComponent<MilkManager>().MilkBottles_Required) {
-                    GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelComplete");
+                    GameObject.Find("GameManager").GetComponent<GameManager>().CheckLevelEnd();
                 }
             }
         }

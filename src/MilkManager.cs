@@ -121,13 +121,13 @@ public class MilkManager : MonoBehaviour
         }
 
         // An empty gauge turns the collider off, and only on levels 2 and 4 it starts
-        // LevelComplete.
+        // the level end check.
         if ((TankFill_Slider.GetComponent<Image>().fillAmount == 0) && (gameObject.renderer.collider))
         {
             gameObject.collider.enabled = false;
             if ((Application.loadedLevel == 2) || (Application.loadedLevel == 4))
             {
-                GameObject.Find("GameManager").GetComponent<GameManager>().StartCoroutine("LevelComplete");
+                GameObject.Find("GameManager").GetComponent<GameManager>().CheckLevelEnd();
             }
 
         }

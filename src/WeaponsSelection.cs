@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponsSelection : MonoBehaviour {
+
+	public static int WeaponNum = 1;
+}
