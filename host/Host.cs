@@ -18,8 +18,7 @@ public static class Host
 		PlayerPrefs.DeleteAll ();
 		Time.timeScale = 1;
 		Engine.Build = Scenes.Build;
-		Application.LoadLevel (0);
-		Engine.Frame ();
+		Engine.Load (0);
 	}
 
 	/// <summary>One typed command: wait, move, speed, show, or a tap (object method [arg]).</summary>

@@ -273,12 +273,12 @@ namespace UnityEngine
 				dooms.Remove (d);
 				Kill (d.o);
 			}
-			if (pending >= 0) Load ();
+			if (pending >= 0) Load (pending);
 		}
 
-		static void Load ()
+		/// <summary>Destroys the scene's objects and builds scene index in their place.</summary>
+		public static void Load (int index)
 		{
-			int index = pending;
 			pending = -1;
 			foreach (var g in scene.ToList ()) Kill (g);
 			routines.Clear ();
