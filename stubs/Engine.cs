@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		public string name;
+		public virtual string name { get; set; }
 		internal bool destroyed;
 
 		static bool Alive (Object o) => !ReferenceEquals (o, null) && !o.destroyed;
@@ -103,6 +103,7 @@ namespace UnityEngine
 		internal bool awoken, started;
 
 		public Transform transform => gameObject.transform;
+		public override string name { get => gameObject.name; set => gameObject.name = value; }
 		public string tag => gameObject.tag;
 		public T GetComponent<T> () => gameObject.GetComponent<T> ();
 		public T GetComponentInChildren<T> () => gameObject.GetComponentInChildren<T> ();
