@@ -114,13 +114,14 @@ public class MenuTests : Game
 	}
 
 	static bool Open (int level) => Get<Button> ("Level" + level).interactable && !Find ("Level" + level).transform.GetChild (0).gameObject.activeSelf;
+	static bool Locked (int level) => !Get<Button> ("Level" + level).interactable && Find ("Level" + level).transform.GetChild (0).gameObject.activeSelf;
 
 	[Fact]
 	public void M7_OnlyLevel1IsOpenAtFirst ()
 	{
 		LevelButtons (0);
 		Assert.True (Open (1));
-		for (int i = 2; i <= 9; i++) Assert.False (Get<Button> ("Level" + i).interactable || !Find ("Level" + i).transform.GetChild (0).gameObject.activeSelf);
+		for (int i = 2; i <= 9; i++) Assert.True (Locked (i));
 	}
 
 	[Fact]
@@ -128,7 +129,7 @@ public class MenuTests : Game
 	{
 		LevelButtons (4);
 		Assert.True (Open (4));
-		Assert.False (Open (5));
+		Assert.True (Locked (5));
 	}
 
 	[Fact]
