@@ -14,9 +14,9 @@ public class IndicatorScript : MonoBehaviour {
 	
 	IEnumerator Blink () {
 		yield return new WaitForSeconds (0.5f);
-		// Coroutines stop on an inactive object, so once hidden this never shows itself again.
 		gameObject.SetActive (!gameObject.activeSelf);
-		StartCoroutine ("Blink");
+		// Coroutines stop on an inactive object, so the next blink runs on the GameManager.
+		GameObject.Find ("GameManager").GetComponent<GameManager> ().StartCoroutine (Blink ());
 	}
 
 	// Update is called once per frame

@@ -208,16 +208,19 @@ public class GameplayTests : Game
 	}
 
 	[Fact]
-	public void G20_ArrowPointsAtTheSpinningTargetAndTheIndicatorBlinksOff ()
+	public void G20_ArrowPointsAtTheSpinningTargetAndTheIndicatorBlinks ()
 	{
 		Level (2);
+		Assert.True (Find ("Indicator"));
+		Type ("wait 0.6");
+		Assert.Null (Find ("Indicator"));
+		Type ("wait 0.5");
 		Assert.True (Find ("Indicator"));
 		Type ("UIManager StartBtnPressed", "move Bus 10 0 0", "wait 1");
 		var arrow = GM.Bus.transform.GetChild (0);
 		var target = Find ("ArrowTarget").transform;
 		Assert.True (Vector3.Angle (arrow.forward, target.position - arrow.position) < 0.1f);
 		Assert.True (target.eulerAngles.y > 0);
-		Assert.Null (Find ("Indicator"));
 	}
 
 	[Fact]
