@@ -59,13 +59,14 @@ public class MilkManager : MonoBehaviour
     IEnumerator Delay()
     {
         yield return new WaitForSeconds(3);
+        rate = 0;
         emptyCount++;
         Debug.Log(emptyCount);
     }
     public void EmptyMilkTanker()
     {
-        // rate is only reset in Start, so it keeps adding up across every frame spent in the
-        // trigger.
+        // rate adds up across every frame spent in the trigger. Start and each level 3 drop reset
+        // it.
         rate += Time.deltaTime;
         if (Application.loadedLevel == 1)
         {
