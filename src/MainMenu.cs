@@ -16,8 +16,9 @@ public class MainMenu : MonoBehaviour {
 		if (BGSound) {
 			BGSound.transform.position = GameObject.Find ("Main Camera").transform.position;
 		}
-		// Sound defaults to on; a music track already playing from another scene fades up instead
-		// of restarting.
+		// Sound defaults to on, and the default is saved for the button taps; a music track already
+		// playing from another scene fades up instead of restarting.
+		PlayerPrefs.SetInt ("Sound", PlayerPrefs.GetInt ("Sound", 1));
 		if (PlayerPrefs.GetInt ("Sound", 1) == 1 && BGSound) {
 			if (!BGSound.GetComponent<AudioSource> ().isPlaying) {
 				BGSound.GetComponent<AudioSource> ().Play ();

@@ -10,7 +10,7 @@ public class RotateScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	
-		// Spins about the world up axis by 0.2 times the fixed timestep each frame.
-		transform.RotateAround(Vector3.up, 0.2f*Time.fixedDeltaTime);
+		// Spins about the world up axis at 0.2 radians per second.
+		transform.RotateAround(Vector3.up, 0.2f*Time.deltaTime);
 	}
 }

@@ -163,6 +163,14 @@ public class StopCollision : MonoBehaviour
             parkingImage.SetActive(true);
         }
     }
+    void OnTriggerExit(Collider ColObj)
+    {
+        if ((ColObj.tag == "Player") && (isDone == false))
+        {
+            curr_time = 0;
+            parkingImage.SetActive(false);
+        }
+    }
     void OnTriggerStay(Collider ColObj)
     {
         if ((ColObj.tag == "Player") && (isDone == false))

@@ -24,8 +24,8 @@ public class TimerScript : MonoBehaviour
         if ((gameObject.GetComponent<GameManager>().gameState == GameManager.GameState.InGame) && (canCountDown == true))
         {
             countDownSeconds -= Time.deltaTime;
-            float min = Mathf.Floor(countDownSeconds / 60);
-            // Rounded seconds can reach 60, and that case is printed as "00".
+            float min = Mathf.Floor(Mathf.RoundToInt(countDownSeconds) / 60);
+            // Rounded seconds can reach 60, and that case is printed as "00" with the minute carried.
             float sec = Mathf.RoundToInt(countDownSeconds % 60);
             string minString = string.Empty;
             string secString = string.Empty;
