@@ -72,20 +72,20 @@ public class UIController : MonoBehaviour
         // Drive, neutral and reverse set isAccelerate to 1, 0 and -1. They move the handle to y
         // 48.7, -7.5 and -64.3 on the same x.
         isAccelerate = 1;
-        ((RectTransform)UI_GearHandle.GetComponent<RectTransform>()).localPosition = new Vector3(24.8f, 48.7f, 0);
+        UI_GearHandle.GetComponent<RectTransform>().localPosition = new Vector3(24.8f, 48.7f, 0);
         
     }
 
     public void Gear_N()
     {
         isAccelerate = 0;
-        ((RectTransform)UI_GearHandle.GetComponent<RectTransform>()).localPosition = new Vector3(24.8f, -7.5f, 0);
+        UI_GearHandle.GetComponent<RectTransform>().localPosition = new Vector3(24.8f, -7.5f, 0);
     }
 
     public void Gear_Reverse()
     {
         isAccelerate = -1;
-        ((RectTransform)UI_GearHandle.GetComponent<RectTransform>()).localPosition = new Vector3(24.8f, -64.3f, 0);
+        UI_GearHandle.GetComponent<RectTransform>().localPosition = new Vector3(24.8f, -64.3f, 0);
     }
 
   
