@@ -24,7 +24,7 @@ public class StopCollision : MonoBehaviour
     int LastCamPos;
     public GameObject parkingImage;
     float curr_time = 0;
-    Quaternion originalBusPos;
+    Quaternion originalBusRotation;
     GameObject MAN;
 
     // Use this for initialization
@@ -183,8 +183,8 @@ public class StopCollision : MonoBehaviour
             Vector3 dir = transform.position - ColObj.transform.position;
             Vector3 fwd = transform.forward;
 
-            float angels = Vector3.Angle(dir, fwd);
-            if (angels < 90.0f)
+            float angle = Vector3.Angle(dir, fwd);
+            if (angle < 90.0f)
             {
                 if (isOnRight == true)
                 {
@@ -197,7 +197,7 @@ public class StopCollision : MonoBehaviour
 
 
             }
-            else if (angels > 90.0f)
+            else if (angle > 90.0f)
             {
                 if (isOnRight == true)
                 {
@@ -226,7 +226,7 @@ public class StopCollision : MonoBehaviour
                 isDone = true;
                 print("STOPPED " + GM.Bus.transform.position);
                 // Holds the bus rotation so ChangeCam can put it back after the stop.
-                originalBusPos = GM.Bus.transform.rotation;
+                originalBusRotation = GM.Bus.transform.rotation;
                 GM.Bus.transform.position = gameObject.transform.position;
                 GM.Bus.transform.rotation = gameObject.transform.rotation;
                 StartCoroutine("BrakeBus");
@@ -270,7 +270,7 @@ public class StopCollision : MonoBehaviour
         // The gameplay UI and camera come back 3 seconds after the brake is released.
         yield return new WaitForSeconds(3);
         UI_Manager.EnableGamePlayUI();
-        GM.Bus.transform.rotation = originalBusPos;
+        GM.Bus.transform.rotation = originalBusRotation;
         GM.ChangeCamTarget();
         UI_Controller.CamPos = LastCamPos;
 
