@@ -214,14 +214,14 @@ public class StopCollision : MonoBehaviour
             if (curr_time <= 1.0f)
             {
                 curr_time += Time.deltaTime;
-                parkingImage.GetComponent<UnityEngine.UI.Image>().fillAmount = curr_time / 1;
+                parkingImage.GetComponent<UnityEngine.UI.Image>().fillAmount = curr_time;
             }
 
             else
             {
                 LastCamPos = UI_Controller.CamPos;
                 curr_time = 1;
-                parkingImage.GetComponent<UnityEngine.UI.Image>().fillAmount = curr_time / 1;
+                parkingImage.GetComponent<UnityEngine.UI.Image>().fillAmount = curr_time;
                 parkingImage.SetActive(false);
                 isDone = true;
                 print("STOPPED " + GM.Bus.transform.position);
