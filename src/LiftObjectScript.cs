@@ -51,8 +51,8 @@ public class LiftObjectScript : MonoBehaviour {
 	void OnCollisionEnter (Collision collObj) {
 	}
 
-	void OnCollisionStay (Collision collobb) {
-		if (collobb.gameObject.tag == "Player" && GM.gameState == GameManager.GameState.InGame && !isDone) {
+	void OnCollisionStay (Collision collObj) {
+		if (collObj.gameObject.tag == "Player" && GM.gameState == GameManager.GameState.InGame && !isDone) {
 			if (hitDistance > 2.5f) {
 				GM.isLifterFull = true;
 			} else {
