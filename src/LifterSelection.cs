@@ -34,8 +34,8 @@ public class LifterSelection : MonoBehaviour {
 
 	IEnumerator Blink () {
 		yield return new WaitForSeconds (0.5f);
-		foreach (GameObject I in indicators) {
-			I.gameObject.SetActive (!I.gameObject.activeSelf);
+		foreach (GameObject indicator in indicators) {
+			indicator.SetActive (!indicator.activeSelf);
 		}
 		StartCoroutine ("Blink");
 	}
@@ -56,8 +56,7 @@ public class LifterSelection : MonoBehaviour {
 			// canPress blocks a second press until RemoveTween runs, so two TweenRotation
 			// components never exist at once.
 			lifterPanel.AddComponent<TweenRotation> ();
-			Vector3 tweenFrom = new Vector3 (lifterPanel.transform.eulerAngles.x, lifterPanel.transform.eulerAngles.y, lifterPanel.transform.eulerAngles.z);
-			lifterPanel.GetComponent<TweenRotation> ().from = tweenFrom;
+			lifterPanel.GetComponent<TweenRotation> ().from = lifterPanel.transform.eulerAngles;
 			lifterPanel.GetComponent<TweenRotation> ().to  = new Vector3 (lifterPanel.transform.eulerAngles.x, lifterPanel.transform.eulerAngles.y + 50, lifterPanel.transform.eulerAngles.z);
 			lifterPanel.GetComponent<TweenRotation> ().duration = 0.5f;
 			lifterPanel.GetComponent<TweenRotation> ().onFinished.Add (new EventDelegate (this, "RemoveTween"));
@@ -94,8 +93,7 @@ public class LifterSelection : MonoBehaviour {
 			canPress = false;
 			rightBtn.SetActive (true);
 			lifterPanel.AddComponent<TweenRotation> ();
-			Vector3 tweenFrom = new Vector3 (lifterPanel.transform.eulerAngles.x, lifterPanel.transform.eulerAngles.y, lifterPanel.transform.eulerAngles.z);
-			lifterPanel.GetComponent<TweenRotation> ().from = tweenFrom;
+			lifterPanel.GetComponent<TweenRotation> ().from = lifterPanel.transform.eulerAngles;
 			lifterPanel.GetComponent<TweenRotation> ().to  = new Vector3 (lifterPanel.transform.eulerAngles.x, lifterPanel.transform.eulerAngles.y - 50, lifterPanel.transform.eulerAngles.z);
 			lifterPanel.GetComponent<TweenRotation> ().duration = 0.5f;
 			lifterPanel.GetComponent<TweenRotation> ().onFinished.Add (new EventDelegate (this, "RemoveTween"));
