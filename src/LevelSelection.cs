@@ -30,7 +30,7 @@ public class LevelSelection : MonoBehaviour {
 		// Assumes at least nine child buttons; child 0 of each is the lock overlay.
 		LevelButtons = new GameObject[9];
 
-		for (int i=0; i<9; i++) {
+		for (int i=0; i<LevelButtons.Length; i++) {
 
 			LevelButtons [i] = LevelBtnParent.transform.GetChild (i).gameObject;
 			
